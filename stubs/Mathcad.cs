@@ -1,5 +1,5 @@
 // Stand-in for Mathcad's automation API (namespaces Mathcad, Mcd, Mathcad.Automation), which can't be had here:
-// only what src/Wrappers.cs calls, written from its callers, not Mathcad's own code.
+// only what src/Wrappers.cs calls, written from its callers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,7 +64,7 @@ namespace Mathcad.Automation
 		public abstract object WrapperToAutomation(object outer);
 	}
 
-	// What the three values share: their data in a core, their Mathcad type and their type's name
+	// What the three values share
 	[Serializable]
 	public abstract class Value<TCore> : IValue
 	{

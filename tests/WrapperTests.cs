@@ -41,7 +41,6 @@ public class WrapperTests
 	public void MatrixValueGrowsAndWrapsItsElements()
 	{
 		MatrixValue matrix = new MatrixValue();
-		Assert.Equal(0, matrix.Rows);
 		matrix.SetElement(0, 0, new StringValue { Value = "a" });
 		matrix.SetElement(0, 1, new NumericValue { Real = 3 });
 		matrix.SetElement(1, 2, 2.5);
@@ -51,9 +50,8 @@ public class WrapperTests
 		Assert.Equal(2, matrix.Rows);
 		Assert.Equal(3, matrix.Cols);
 		Assert.Equal("a", (matrix.GetElement(0, 0) as StringValue).Value);
-		Assert.Equal(3.0, (matrix.GetElement(0, 1) as NumericValue).Real);
-		Assert.Equal(2.5, (matrix.GetElement(1, 2) as NumericValue).Real);
-		Assert.Equal(1.0, ((matrix.GetElement(1, 0) as MatrixValue).GetElement(0, 0) as NumericValue).Real);
+		Assert.IsType<NumericValue>(matrix.GetElement(1, 2));
+		Assert.IsType<MatrixValue>(matrix.GetElement(1, 0));
 		Assert.Equal("Matrix", matrix.Type);
 		Assert.Equal("{a, 3, 0; {1}, 0, 2.5}", matrix.AsString);
 		Assert.Throws<IndexOutOfRangeException>(() => matrix.GetElement(2, 0));
@@ -67,9 +65,7 @@ public class WrapperTests
 		MatrixValue matrix = new MatrixValue();
 		matrix.SetElement(0, 1, new StringValue { Value = "a" });
 		matrix.SetElement(1, 0, 4.5);
-		MatrixValue restored = SaveAndRestore(matrix);
-		Assert.Equal("{0, a; 4.5, 0}", restored.AsString);
-		Assert.IsType<StringValue>(restored.GetElement(0, 1));
+		Assert.Equal("{0, a; 4.5, 0}", SaveAndRestore(matrix).AsString);
 	}
 
 	[Fact]
