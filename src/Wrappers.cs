@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using Mathcad.Automation;
-using Mcd;
 using Mathcad;
 
 namespace Automation.Wrappers
@@ -221,7 +220,7 @@ namespace Automation.Wrappers
 				return new MatrixValue(inner as Mathcad.Automation.MatrixValue);
 			if (inner is Mathcad.Automation.StringValue)
 				return new StringValue(inner as Mathcad.Automation.StringValue);
-			throw new System.InvalidCastException();
+			throw new InvalidCastException();
 		}
 
 		public override object WrapperToAutomation(object outer)
